@@ -244,11 +244,11 @@ public class handle_canvas_while_playing : MonoBehaviour
         int temp_score = PlayerPrefs.GetInt("Score", 0);
         int temp_Current_score = PlayerPrefs.GetInt("Obtained_points_comp");
         int temp_Current_total = temp_score + temp_Current_score;
-        // Counts up in steps of 100, one step per frame, and can overshoot a total that is not a
-        // multiple of 100. For example 250 points end at 300, and that value is saved.
+        // Counts up in steps of 100, one step per frame; the last step stops at the total, so 250
+        // points end at 250, and that value is saved.
         while (temp_score < temp_Current_total)
         {
-            temp_score = temp_score + 100;
+            temp_score = Mathf.Min(temp_score + 100, temp_Current_total);
             score_lev_complete.text = temp_score.ToString();
             yield return new WaitForSeconds(0f);
         }
