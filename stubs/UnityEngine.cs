@@ -95,9 +95,9 @@ namespace UnityEngine
 
         public static void print(object message) { Console.WriteLine(message); }
 
-        internal void Call(string method)
+        internal object Call(string method)
         {
-            GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+            return GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
         }
 
         public void Invoke(string method, float delay)
@@ -107,8 +107,7 @@ namespace UnityEngine
 
         public void StartCoroutine(string method)
         {
-            IEnumerator routine = (IEnumerator)GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null);
-            Host.Step(routine);
+            Host.Step((IEnumerator)Call(method));
         }
     }
 
