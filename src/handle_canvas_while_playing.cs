@@ -85,12 +85,13 @@ public class handle_canvas_while_playing : MonoBehaviour
             previous_time = temp_lapTime;
             time_counter.text = temp_lapTime.ToString();
         }
-        // Keeps calling death_of_player every frame once time runs out, since lapTime no longer
-        // decreases after the death state is set.
+        // Once time runs out, lapTime stays at or below zero, so death_of_player runs only while
+        // the death panel is not yet shown.
         if (lapTime <= 0)
         {
             print("time over");
-            death_of_player();
+            if (!death_mode.activeSelf)
+                death_of_player();
             death_message.text = "" + "Time Over";
         }
         else

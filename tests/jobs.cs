@@ -118,9 +118,12 @@ public class jobs
         Assert.Equal("118", canvas.time_counter.text);
         Assert.False(canvas.death_mode.activeSelf);
         player_speed_and_bend.instance.current_state = player_speed_and_bend.state.riding;
-        frames(121, 1);
+        frames(118, 1);
+        frames(100, 0.02f);
         Assert.True(canvas.death_mode.activeSelf);
         Assert.Equal("Time Over", canvas.death_message.text);
+        Assert.Single(output.ToString().Split('\n'), line => line.Contains("show failed interstitial"));
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
