@@ -92,7 +92,7 @@ public class handle_canvas_while_playing : MonoBehaviour
             print("time over");
             if (!death_mode.activeSelf)
                 death_of_player();
-            death_message.text = "" + "Time Over";
+            death_message.text = "Time Over";
         }
         else
         {
